@@ -64,7 +64,6 @@ public class LevelSelection : MonoBehaviour {
 	public void Back()
 	{
 		aud.PlayOneShot (buttonSound);
-		// Scene names are case-sensitive, so this must match the build name exactly.
-		Application.LoadLevel ("MAinMenu");
+		Application.LoadLevel ("MainMenu");
 	}
 }
