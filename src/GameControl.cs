@@ -184,7 +184,7 @@ public class GameControl : MonoBehaviour
     public void MainMenuClicked(GameObject obj)
     {
         obj.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
-        // Time.timeScale is not reset here, so if it is 0 it carries into scene 0.
+        Time.timeScale = 1;
         Application.LoadLevel(0);
     }
     public void NextLevelButtonClicked(GameObject obj)
