@@ -95,10 +95,8 @@ public class GameController : MonoBehaviour
 
         }
         crossHair.SetActive(false);
-        // The value is set before the maximum, so the slider clamps it to the old maximum if that
-        // maximum was lower.
-        healthSlider.GetComponent<UnityEngine.UI.Slider>().value = FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints;
-        healthSlider.GetComponent<UnityEngine.UI.Slider>().maxValue = FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints;
+        healthSlider.GetComponent<UnityEngine.UI.Slider>().maxValue = FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints;
+        healthSlider.GetComponent<UnityEngine.UI.Slider>().value = FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints;
         // Levels 3 to 10 undo the car setup above and start the player on foot, turned 180
         // degrees.
         if (Constants.level == 3 || Constants.level == 4 || Constants.level == 5 || Constants.level == 6 || Constants.level == 7 || Constants.level == 8 || Constants.level == 9 || Constants.level == 10)
@@ -183,8 +181,6 @@ public class GameController : MonoBehaviour
         MinimapCamera.SetActive(false);
         healthSlider = GameObject.Find("HealthSlider");
         FPS = GameObject.Find("FPS Main 1 Camera");
-        // FPS is deactivated before the hitPoints writes below; GetComponentInChildren skips
-        // inactive children by default, so those writes can fail.
         FPS.SetActive(false);
         Constants.gameOver = false;
         Constants.gameComplete = false;
@@ -222,14 +218,14 @@ public class GameController : MonoBehaviour
         }
         if (Constants.level == 1)
         {
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 500;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 500;
             objectiveText.GetComponent<UnityEngine.UI.Text>().text = "Go and Chasing Down the Enemy Car in Time..";
             // numberOfEnemies is the kill target checked in Update; level 1 needs 5.
             Constants.numberOfEnemies = 5;
         }
         else if (Constants.level == 2)
         {
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 600;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 600;
             objectiveText.GetComponent<UnityEngine.UI.Text>().text = "Go and Chasing Down the Enemy Car and Kill Two Enemies..";
             Constants.numberOfEnemies = 2;
         }
@@ -239,7 +235,7 @@ public class GameController : MonoBehaviour
             FPS.transform.position = playerPosition[0].transform.position;
             CarControls.SetActive(false);
             CarCamera.SetActive(false);
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 10;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 10;
             Constants.numberOfEnemies = 2;
         }
         else if (Constants.level == 4)
@@ -249,7 +245,7 @@ public class GameController : MonoBehaviour
             FPS.transform.position = playerPosition[1].transform.position;
             CarControls.SetActive(false);
             CarCamera.SetActive(false);
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 10;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 10;
             Constants.numberOfEnemies = 3;
         }
         else if (Constants.level == 5)
@@ -259,7 +255,7 @@ public class GameController : MonoBehaviour
             // A clip of 3 with 0 spare rounds means level 5 gives exactly three sniper shots.
             Sniper.GetComponent<WeaponBehavior>().bulletsPerClip = 3;
             Sniper.GetComponent<WeaponBehavior>().bulletsToReload = 0;
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 10;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 10;
             FPS.transform.position = playerPosition[1].transform.position;
             CarControls.SetActive(false);
             CarCamera.SetActive(false);
@@ -270,7 +266,7 @@ public class GameController : MonoBehaviour
             Sniper.GetComponent<WeaponBehavior>().bulletsPerClip = 15;
             Sniper.GetComponent<WeaponBehavior>().bulletsToReload = 10;
             objectiveText.GetComponent<UnityEngine.UI.Text>().text = "Choose your Gun and Kill all Border Terrorist ";
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 200;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 200;
             FPS.transform.position = playerPosition[2].transform.position;
             CarControls.SetActive(false);
             CarCamera.SetActive(false);
@@ -281,7 +277,7 @@ public class GameController : MonoBehaviour
             Sniper.GetComponent<WeaponBehavior>().bulletsPerClip = 15;
             Sniper.GetComponent<WeaponBehavior>().bulletsToReload = 10;
             objectiveText.GetComponent<UnityEngine.UI.Text>().text = "Kil all Border Terrorist and Terrorist Vans ";
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 300;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 300;
             Constants.numberOfEnemies = 6;
             FPS.transform.position = playerPosition[3].transform.position;
             CarControls.SetActive(false);
@@ -292,7 +288,7 @@ public class GameController : MonoBehaviour
             Sniper.GetComponent<WeaponBehavior>().bulletsPerClip = 13;
             Sniper.GetComponent<WeaponBehavior>().bulletsToReload = 6;
             objectiveText.GetComponent<UnityEngine.UI.Text>().text = "Destroy all Terrorist Vans Before Crossing Border ";
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 350;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 350;
             Constants.numberOfEnemies = 5;
             FPS.transform.position = playerPosition[3].transform.position;
             CarControls.SetActive(false);
@@ -303,7 +299,7 @@ public class GameController : MonoBehaviour
             Sniper.GetComponent<WeaponBehavior>().bulletsPerClip = 20;
             Sniper.GetComponent<WeaponBehavior>().bulletsToReload = 0;
             objectiveText.GetComponent<UnityEngine.UI.Text>().text = "Kil all Border Terrorist and Terrorist Vans ";
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 350;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 350;
             Constants.numberOfEnemies = 9;
             FPS.transform.position = playerPosition[2].transform.position;
             CarControls.SetActive(false);
@@ -314,7 +310,7 @@ public class GameController : MonoBehaviour
             Sniper.GetComponent<WeaponBehavior>().bulletsPerClip = 15;
             Sniper.GetComponent<WeaponBehavior>().bulletsToReload = 10;
             objectiveText.GetComponent<UnityEngine.UI.Text>().text = "Kil all Border Terrorist and Terrorist Vans in time to Complete Level ";
-            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>().hitPoints = 350;
+            GameObject.Find("GameController").GetComponent<GameController>().FPS.transform.GetComponentInChildren<FPSPlayer>(true).hitPoints = 350;
             FPS.transform.position = playerPosition[2].transform.position;
             Constants.numberOfEnemies = 13;
             CarControls.SetActive(false);
@@ -366,7 +362,7 @@ public class GameController : MonoBehaviour
             CarCamera.SetActive(false);
             // Drops the on-foot player at the object named "PlayerPosition", which must exist and
             // be active.
-            FPS.transform.GetComponentInChildren<InputControl>().gameObject.transform.position = GameObject.Find("PlayerPosition").transform.position;
+            FPS.transform.GetComponentInChildren<InputControl>(true).gameObject.transform.position = GameObject.Find("PlayerPosition").transform.position;
             FPS.SetActive(true);
             crossHair.SetActive(true);
             PlayerControls.SetActive(true);
