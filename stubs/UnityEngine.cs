@@ -222,7 +222,6 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine)
         {
-            Application.routines.Add(routine);
             Application.Step(routine);
         }
     }
@@ -248,7 +247,7 @@ namespace UnityEngine
     {
         static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static int pendingLevel = -1;
-        internal static List<IEnumerator> routines = new List<IEnumerator>();
+        // Each running coroutine and the scaled time at which it goes on.
         static Dictionary<IEnumerator, float> resumeAt = new Dictionary<IEnumerator, float>();
         public static int loadedLevel = -1;
         public static bool hasQuit;
@@ -293,7 +292,6 @@ namespace UnityEngine
             if (pendingLevel >= 0)
             {
                 GameObject.scene.Clear();
-                routines.Clear();
                 resumeAt.Clear();
                 loadedLevel = pendingLevel;
                 pendingLevel = -1;
@@ -320,9 +318,9 @@ namespace UnityEngine
                     Call(b, "Update");
                 }
             }
-            foreach (IEnumerator routine in routines.ToArray())
+            foreach (IEnumerator routine in new List<IEnumerator>(resumeAt.Keys))
             {
-                if (routines.Contains(routine) && Time.time >= resumeAt[routine])
+                if (resumeAt.ContainsKey(routine) && Time.time >= resumeAt[routine])
                 {
                     Step(routine);
                 }
@@ -359,7 +357,7 @@ namespace UnityEngine
             {
                 Console.WriteLine("Error in coroutine: " + e.GetType().Name + ": " + e.Message);
             }
-            routines.Remove(routine);
+            resumeAt.Remove(routine);
         }
     }
 
