@@ -106,7 +106,7 @@ public class GameController : MonoBehaviour
             PlayerControls.SetActive(true);
             crossHair.SetActive(true);
             FPS.SetActive(true);
-            FPS.transform.Rotate(new Vector3(FPS.transform.rotation.x, 180, FPS.transform.rotation.z));
+            FPS.transform.Rotate(new Vector3(0, 180, 0));
         }
         // Level 8 is already handled by the block above, so this repeats it.
         if (Constants.level == 8)
@@ -320,9 +320,7 @@ public class GameController : MonoBehaviour
 
     void Update()
     {
-        // This uses ==, so the win only triggers on an exact match; overshooting the target never
-        // completes the level.
-        if (Constants.totalKilled == Constants.numberOfEnemies && !Constants.gameComplete)
+        if (Constants.totalKilled >= Constants.numberOfEnemies && !Constants.gameComplete)
         {
             Constants.gameComplete = true;
             GameComplete();
@@ -417,8 +415,8 @@ public class GameController : MonoBehaviour
         GoogleAnalytics.instance.LogScreen("Level Completed");
         yield return new WaitForSeconds(2);
         // Unlocks the next level only when the current level is the highest one unlocked, so
-        // replaying older levels never changes progress.
-        if (Constants.level == PlayerPrefs.GetInt(Constants.LastLevelUnLock))
+        // replaying older levels never changes progress, and there is a next level.
+        if (Constants.level == PlayerPrefs.GetInt(Constants.LastLevelUnLock) && Constants.level < LevelsArray.Length)
         {
             PlayerPrefs.SetInt(Constants.LastLevelUnLock, PlayerPrefs.GetInt(Constants.LastLevelUnLock) + 1);
         }

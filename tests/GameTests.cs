@@ -232,6 +232,23 @@ public class GameTests : IDisposable
     }
 
     [Fact]
+    public void KillsPastTheTargetStillWin()
+    {
+        PlayLevel(1, 1);
+        Run("wait 12", "kill 6", "wait 2");
+        Assert.True(Active("GameCompleteDialogue"));
+    }
+
+    [Fact]
+    public void WinningTheLastLevelLeavesLevelSelectionWorking()
+    {
+        PlayLevel(10, 10);
+        Run("wait 12", "kill 13", "wait 2", "call GameController ButtonPressed next");
+        Assert.Equal(10, PlayerPrefs.GetInt(Constants.LastLevelUnLock));
+        Assert.True(Active("Hover10"));
+    }
+
+    [Fact]
     public void HealthFollowsHitsAndZeroEndsTheGameOnce()
     {
         PlayLevel(3);
