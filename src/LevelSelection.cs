@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class LevelSelection : MonoBehaviour {
 
-	string st;
+	string sceneName;
     public GameObject loading;
 	public AudioClip buttonSound;
 	public AudioSource aud;
@@ -44,9 +44,9 @@ public class LevelSelection : MonoBehaviour {
 			hover[i].SetActive(false);
 		}
 		hover [lvl - 1].SetActive (true);
-		st = "Scene1";
+		sceneName = "Scene1";
 		Constants.level = lvl;
-		Debug.Log (st);
+		Debug.Log (sceneName);
 	}
 
 	// Update is called once per frame
@@ -54,11 +54,11 @@ public class LevelSelection : MonoBehaviour {
 	}
 	public void Play()
 	{
-        st = "Scene1";
-		if (st != null) {
+        sceneName = "Scene1";
+		if (sceneName != null) {
 			aud.PlayOneShot (buttonSound);
             loading.SetActive(true);
-            Application.LoadLevel (st);
+            Application.LoadLevel (sceneName);
 		}
 	}
 	public void Back()
